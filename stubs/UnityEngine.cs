@@ -84,11 +84,10 @@ public class GameObject
     public void SetActive(bool active) => activeSelf = active;
     public static GameObject FindWithTag(string tag) => all.Find(g => g.activeSelf && g.tag == tag);
 
-    public GameObject Add(Component component)
+    public void Add(Component component)
     {
         component.gameObject = this;
         components.Add(component);
-        return this;
     }
 
     internal GameObject Copy()
