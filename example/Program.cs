@@ -27,7 +27,6 @@ public static class Program
         var mainCamera = Make("main camera", new(0, 3, -8), new Camera());
         mainCamera.tag = "MainCamera";
         var sideCamera = Make("side camera", new(20, 5, 10), new Camera());
-        sideCamera.SetActive(false);
         Make("ground", new(0, -1, 0), new Collider { size = new(200, 2, 200) });
         Make("metal wall", new(0, 5, 24), new Collider { size = new(20, 10, 8) }).tag = "MetalWall";
         Make("left crate", new(-8, 2, 12), new Collider { size = new(4) }, new AudioSource(), new Crates());
@@ -40,9 +39,11 @@ public static class Program
         var ball = Make("cannon ball", default, new Rigidbody(), new AudioSource(), new CannonBall());
         var explosion = Make("explosion", default);
         var steam = Make("steam", default);
-        foreach (var prefab in new[] { ball, explosion, steam })
+        var options = Make("cannon options", default);
+        var details = Make("last shot details", default);
+        foreach (var hidden in new[] { sideCamera, ball, explosion, steam, options, details })
         {
-            prefab.SetActive(false);
+            hidden.SetActive(false);
         }
         texts = [new(), new(), new(), new(), new(), new(), new(), new()];
         var power = new Slider { maxValue = 6000, value = 1000 };
@@ -61,10 +62,6 @@ public static class Program
             gameController = game, cannonParent = cannon
         };
         Make("CanonUIController", default, ui);
-        var options = Make("cannon options", default);
-        var details = Make("last shot details", default);
-        options.SetActive(false);
-        details.SetActive(false);
         input = new GameInputController { canvasCannonOptions = options, canvasLastShotDetails = details, gameController = game, cameras = [mainCamera, sideCamera] };
         Make("GameInputController", default, input);
         shootButton = new Button();

@@ -71,10 +71,9 @@ public class GameObject
     public bool activeSelf = true;
     public decimal destroyAt = decimal.MaxValue;
 
-    public GameObject(string name, string tag = "")
+    public GameObject(string name)
     {
         this.name = name;
-        this.tag = tag;
         Add(new Transform());
         all.Add(this);
     }
@@ -92,7 +91,7 @@ public class GameObject
 
     internal GameObject Copy()
     {
-        var copy = new GameObject(name, tag);
+        var copy = new GameObject(name) { tag = tag };
         copy.components.Clear();
         components.ForEach(c => copy.Add(c.Copy()));
         return copy;
