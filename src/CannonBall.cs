@@ -12,7 +12,7 @@ public class CannonBall : MonoBehaviour
     private GameController gameController;
     private AudioSource ballHitWallAudioSource;
     private float maxSpeedSqr = 0f;
-    private float maxForce = 0f;
+    private float maxImpactSpeedSqr = 0f;
     private bool maxSpeedFound = false;
     private Rigidbody ownRigidbody;
 
@@ -48,13 +48,12 @@ public class CannonBall : MonoBehaviour
     //Calculate and show max impact energy. Play crash sound if hitting a metal wall.
     void OnCollisionEnter(Collision collision)
     {
-        // maxForce holds squared relative speed, so the text only changes when a harder hit than
-        // any earlier one occurs.
-        if (collision.relativeVelocity.sqrMagnitude > maxForce)
+        // The text only changes when a harder hit than any earlier one occurs.
+        if (collision.relativeVelocity.sqrMagnitude > maxImpactSpeedSqr)
         {
-            maxForce = collision.relativeVelocity.sqrMagnitude;
+            maxImpactSpeedSqr = collision.relativeVelocity.sqrMagnitude;
             // Kinetic energy 0.5·m·v², e.g. a 20 kg ball at 10 m/s shows 1000 J.
-            impactEnergyText.text = "Impact Energy:   " + Mathf.RoundToInt(.5f * ownRigidbody.mass * maxForce) + " J";
+            impactEnergyText.text = "Impact Energy:   " + Mathf.RoundToInt(.5f * ownRigidbody.mass * maxImpactSpeedSqr) + " J";
         }
         if (collision.collider.CompareTag("MetalWall"))
         {
